@@ -1,0 +1,84 @@
+using System.Diagnostics;
+using System.IO.IsolatedStorage;
+using System.Net;
+using bingpaper;
+using Microsoft.Phone.Marketplace;
+using StandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the app the way the example does, on a device that the test drives as its user would,
+/// with the archive stand-in as the HTTP proxy. Each test begins with nothing stored, in the trial.
+/// </summary>
+public abstract class PhoneTest
+{
+	protected static readonly Archive Archive = Serve();
+
+	protected PhoneTest()
+	{
+		Clear();
+		LicenseInformation.Trial = true;
+	}
+
+	static Archive Serve()
+	{
+		var archive = new Archive(0);
+		Task.Run(archive.Serve);
+		HttpClient.DefaultProxy = WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + archive.Port);
+		return archive;
+	}
+
+	protected static void Clear()
+	{
+		using var store = IsolatedStorageFile.GetUserStoreForApplication();
+		foreach (var file in store.GetFileNames()) store.DeleteFile(file);
+	}
+
+	protected static void Store(string file, string content)
+	{
+		using var store = IsolatedStorageFile.GetUserStoreForApplication();
+		using var writer = new StreamWriter(store.CreateFile(file));
+		writer.Write(content);
+	}
+
+	protected static string Stored(string file)
+	{
+		using var store = IsolatedStorageFile.GetUserStoreForApplication();
+		if (!store.FileExists(file)) return null;
+		using var reader = new StreamReader(store.OpenFile(file, FileMode.Open));
+		return reader.ReadToEnd();
+	}
+
+	protected static Device Start(string culture = "en-US", double height = 800, int scale = 100, string address = "/mainpage.xaml", string pictures = null)
+	{
+		var device = new Device(culture) { Height = height, Scale = scale, Pictures = pictures ?? Path.GetTempPath() };
+		device.Start(() => new App(), app => app.Frame.Navigate(new Uri(address, UriKind.Relative)));
+		return device;
+	}
+
+	/// <summary>
+	/// Starts the app and waits until the first picture is shown.
+	/// </summary>
+	protected static Device Loaded(string culture = "en-US")
+	{
+		var device = Start(culture);
+		Until(() => device.Told().Any(t => t.StartsWith("tray: 2014/12/07      1")));
+		return device;
+	}
+
+	protected static void Until(Func<bool> condition)
+	{
+		var clock = Stopwatch.StartNew();
+		while (!condition())
+		{
+			Assert.True(clock.Elapsed < TimeSpan.FromSeconds(15), "timed out");
+			Thread.Sleep(20);
+		}
+	}
+
+	protected static string Tray(Device device) => device.Screen().Split('\n')[0]["tray: ".Length..];
+
+	protected static string[] Bar(Device device) => device.Screen().Split('\n')[^1]["app bar: ".Length..].Split(" | ").Select(b => b.Trim('(', ')')).ToArray();
+}
