@@ -14,20 +14,18 @@ using Xunit;
 /// </summary>
 public abstract class PhoneTest
 {
-	protected static readonly Archive Archive = Serve();
+	protected static readonly Archive Archive = new(0);
+
+	static PhoneTest()
+	{
+		Task.Run(Archive.Serve);
+		HttpClient.DefaultProxy = WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + Archive.Port);
+	}
 
 	protected PhoneTest()
 	{
 		Clear();
 		LicenseInformation.Trial = true;
-	}
-
-	static Archive Serve()
-	{
-		var archive = new Archive(0);
-		Task.Run(archive.Serve);
-		HttpClient.DefaultProxy = WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + archive.Port);
-		return archive;
 	}
 
 	protected static void Clear()

@@ -21,6 +21,8 @@ namespace StandIn
 
 		ProgressIndicator tray;
 
+		Application app;
+
 		[ThreadStatic]
 		static Device current;
 
@@ -63,6 +65,7 @@ namespace StandIn
 		public void Start<T>(Func<T> create, Action<T> start) where T : Application => Do(() =>
 		{
 			var app = create();
+			this.app = app;
 			app.Host.Content.ActualHeight = Height;
 			app.Host.Content.ScaleFactor = Scale;
 			start(app);
@@ -119,7 +122,7 @@ namespace StandIn
 			if (word[0] == "wait") Thread.Sleep((int)number);
 			Do(() =>
 			{
-				var page = (PhoneApplicationPage)((Frame)Application.Current.RootVisual).Content;
+				var page = Page;
 				var shown = Visible((UIElement)page.Content).ToList();
 				var touched = shown.FirstOrDefault(v => v.label == (word[0] == "swipe" ? "swipeCanvas" : word.ElementAtOrDefault(1))).element;
 				switch (word[0])
@@ -158,9 +161,11 @@ namespace StandIn
 			Out?.WriteLine(line);
 		}
 
+		PhoneApplicationPage Page => (PhoneApplicationPage)((Frame)app.RootVisual).Content;
+
 		string Draw()
 		{
-			var page = (PhoneApplicationPage)((Frame)Application.Current.RootVisual).Content;
+			var page = Page;
 			var screen = new StringBuilder("tray: " + tray?.Text + "\n");
 			foreach (var (label, element, x, y) in Visible((UIElement)page.Content))
 			{
