@@ -49,9 +49,9 @@ public abstract class PhoneTest
 		return reader.ReadToEnd();
 	}
 
-	protected static Device Start(string culture = "en-US", double height = 800, int scale = 100, string address = "/mainpage.xaml", string pictures = null)
+	protected static Device Start(string culture = "en-US", double height = 800, int scale = 100, string address = "/mainpage.xaml")
 	{
-		var device = new Device(culture) { Height = height, Scale = scale, Pictures = pictures ?? Path.GetTempPath() };
+		var device = new Device(culture) { Height = height, Scale = scale, Pictures = Directory.CreateTempSubdirectory().FullName };
 		device.Start(() => new App(), app => app.Frame.Navigate(new Uri(address, UriKind.Relative)));
 		return device;
 	}
