@@ -49,12 +49,14 @@ public abstract class PhoneTest
 		return reader.ReadToEnd();
 	}
 
-	protected static Device Start(string culture = "en-US", double height = 800, int scale = 100, string address = "/mainpage.xaml")
+	protected static Device Start(string culture = "en-US", double height = 800, int scale = 100)
 	{
 		var device = new Device(culture) { Height = height, Scale = scale, Pictures = Directory.CreateTempSubdirectory().FullName };
-		device.Start(() => new App(), app => app.Frame.Navigate(new Uri(address, UriKind.Relative)));
+		Open(device);
 		return device;
 	}
+
+	protected static void Open(Device device) => device.Start(() => new App(), app => app.Frame.Navigate(new Uri("/mainpage.xaml", UriKind.Relative)));
 
 	/// <summary>
 	/// Starts the app and waits until the first picture is shown.
