@@ -31,13 +31,7 @@ public class BrowseTests : PhoneTest
 			device.Type("swipe -200");
 			Until(() => Tray(device).Contains("      " + day + "      "));
 		}
-		device.Type("swipe -200");
-		Assert.Equal("Whether to go to the store to buy the official version to see more wallpapers?", device.Prompt);
-		device.Type("cancel");
-		device.Type("swipe -200");
-		device.Type("ok");
-		Until(() => device.Told().Contains("store: details of 00000000-0000-0000-0000-000000000000"));
-		Assert.Single(device.Told(), t => t.StartsWith("store:"));
+		CancelThenBuy(device, "swipe -200", "Whether to go to the store to buy the official version to see more wallpapers?");
 		var screen = device.Screen();
 		Assert.StartsWith("tray: 2014/12/02      6", screen);
 		Assert.Contains("img5 Image (0,0) http://s.cn.bing.net/az/hprichbg/rb/Aurora_EN-US5566778899_480x800.jpg", screen);

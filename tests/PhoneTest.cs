@@ -68,6 +68,21 @@ public abstract class PhoneTest
 		return device;
 	}
 
+	/// <summary>
+	/// The trial's prompt behind a gesture, answered both ways: cancel opens nothing, ok opens the
+	/// store's page of the app.
+	/// </summary>
+	protected static void CancelThenBuy(Device device, string gesture, string prompt)
+	{
+		device.Type(gesture);
+		Assert.Equal(prompt, device.Prompt);
+		device.Type("cancel");
+		device.Type(gesture);
+		device.Type("ok");
+		Until(() => device.Told().Contains("store: details of 00000000-0000-0000-0000-000000000000"));
+		Assert.Single(device.Told(), t => t.StartsWith("store:"));
+	}
+
 	protected static void Until(Func<bool> condition)
 	{
 		var clock = Stopwatch.StartNew();

@@ -7,13 +7,7 @@ public class SaveTests : PhoneTest
 	public void In_the_trial_saving_offers_the_store_and_saves_nothing()
 	{
 		var device = Loaded();
-		device.Type("click 0");
-		Assert.Equal("Whether to go to the store to buy the official version to save the wallpaper?", device.Prompt);
-		device.Type("cancel");
-		device.Type("click 0");
-		device.Type("ok");
-		Until(() => device.Told().Contains("store: details of 00000000-0000-0000-0000-000000000000"));
-		Assert.Single(device.Told(), t => t.StartsWith("store:"));
+		CancelThenBuy(device, "click 0", "Whether to go to the store to buy the official version to save the wallpaper?");
 		Assert.DoesNotContain("tray: saving", device.Told());
 		Assert.Empty(Directory.GetFiles(device.Pictures));
 	}
