@@ -411,7 +411,7 @@ namespace bingpaper
                     // the element's text.
                     i1.date = res.ElementAt(i).Remove(res.ElementAt(i).IndexOf('<'));
                     i1.uri = res.ElementAt(i + 1).Remove(res.ElementAt(i+1).IndexOf('<'));
-                    i1.name = res.ElementAt(i + 2).Remove(res.ElementAt(i + 2).IndexOf('('));
+                    i1.name = res.ElementAt(i + 2).Split('(', '<')[0];
                     var tmp = res.ElementAt(i + 3);
                     // A piece starting with '/' comes from an empty "<hotspots/>", so HotSpots
                     // stays null for that image.
