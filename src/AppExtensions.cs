@@ -377,8 +377,8 @@ namespace bingpaper
         }
 
         /// <summary>
-        /// Any failure, including a network error surfaced through e.Result, starts the same
-        /// download again without limit.
+        /// Any failure, including a network error surfaced through e.Result, shows a toast that
+        /// starts the same download again once touched.
         /// </summary>
         public static void getstring(this string uri, Action<string> action = null)
         {
@@ -392,7 +392,7 @@ namespace bingpaper
                     }
                     catch (Exception)
                     {
-                        uri.getstring(action);
+                        ":(网络连接失败".showtoast(() => uri.getstring(action));
                     }
                 };
             wc.DownloadStringAsync(new Uri(uri));

@@ -242,7 +242,7 @@ namespace bingpaper
 
 			bi.ImageFailed += (s, e) =>
 			{
-				loadingimg();
+				":(网络连接失败".showtoast(loadingimg);
 			};
 
 			// Only the current day and its two neighbours stay in the canvas. The others are

@@ -26,7 +26,13 @@ public abstract class PhoneTest
 	{
 		Clear();
 		LicenseInformation.Trial = true;
+		Network(true);
 	}
+
+	/// <summary>
+	/// Down, every request of the app finds no server.
+	/// </summary>
+	protected static void Network(bool up) => ((WebProxy)WebRequest.DefaultWebProxy).Address = new Uri("http://127.0.0.1:" + (up ? Archive.Port : 1));
 
 	protected static void Clear()
 	{

@@ -40,6 +40,26 @@ public class PictureTests : PhoneTest
 		Assert.DoesNotContain("hotspotCanvas/", unknown.Screen());
 	}
 
+	[Fact]
+	public void With_no_network_a_notice_says_so_and_touching_it_loads_again()
+	{
+		Network(false);
+		var device = Start();
+		Until(() => device.Screen().Contains("toast/0 TextBlock (5,13) \":(网络连接失败\""));
+		Network(true);
+		device.Type("drag toast 10");
+		Until(() => device.Screen().Contains("SnowyOwl_EN-US1043238578_480x800.jpg"));
+		Assert.DoesNotContain("toast", device.Screen());
+		// The picture of a newly chosen resolution fails the same way.
+		Network(false);
+		device.Type("click 1");
+		device.Type("check 720*1280");
+		Until(() => device.Screen().Contains("toast/0"));
+		Network(true);
+		device.Type("drag toast 10");
+		Until(() => device.Screen().Contains("SnowyOwl_EN-US1043238578_720x1280.jpg"));
+	}
+
 	static string Picture(Device device)
 	{
 		Until(() => device.Screen().Contains("img0 Image"));
