@@ -25,7 +25,7 @@ public class PictureTests : PhoneTest
 		var unknown = Start("de-DE");
 		Assert.Contains("Matterhorn_ROW7788990011_480x800.jpg", Picture(unknown));
 		// Its copyright has no "(": the whole of it is the title.
-		Assert.Contains("\"The Matterhorn, Switzerland © Max Muster\"", unknown.Screen());
+		Until(() => unknown.Screen().Contains("\"The Matterhorn, Switzerland © Max Muster\""));
 		Clear();
 		Assert.Contains("SnowyOwl_EN-US1043238578_720x1280.jpg", Picture(Start("en-US", height: 1280)));
 		Clear();
