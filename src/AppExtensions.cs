@@ -194,9 +194,9 @@ namespace bingpaper
             Canvas parent;
             try
             {
-                // Throws or yields null while no page with a Canvas root is shown yet, for example
-                // during startup; the catch then retries in 900 ms.
-                parent = (((Application.Current.RootVisual as PhoneApplicationFrame).Content as PhoneApplicationPage).Content as Canvas);
+                // Throws while no page with a Canvas root is shown yet, for example during startup;
+                // the catch then retries in 900 ms.
+                parent = (Canvas)((Application.Current.RootVisual as PhoneApplicationFrame).Content as PhoneApplicationPage).Content;
             }
             catch
             {
