@@ -1,6 +1,5 @@
 using System.Resources;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Markup;
 using System.Windows.Navigation;
 using Microsoft.Phone.Controls;
@@ -16,14 +15,14 @@ public partial class App : Application
     public App() {
       InitializeComponent();
       Frame = new();
-      ((Frame)Frame).UriMapper = new urimapper();
-      ((Frame)Frame).Navigated += navigeted;
+      Frame.UriMapper = new urimapper();
+      Frame.Navigated += navigeted;
     }
 
     private void navigeted(object s, object e) {
       // The frame becomes the visible root only after the first page loads; the handler then
       // detaches, so later navigations leave RootVisual alone.
       if (RootVisual != Frame) RootVisual = Frame;
-      ((Frame)Frame).Navigated -= navigeted;
+      Frame.Navigated -= navigeted;
     }
 }
