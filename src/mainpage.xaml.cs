@@ -454,15 +454,13 @@ namespace bingpaper
 			{
 				var height = AppExtensions.height - 80 - 72;
 				zuo = new Canvas { Width = 240, Height = height };
-				var r = new Rectangle { Width = 240, Height = height, Opacity = .3, Fill = Application.Current.Resources["PhoneBackgroundBrush"] as Brush };
-				var rr = r;
+				var zuorect = new Rectangle { Width = 240, Height = height, Opacity = .3, Fill = Application.Current.Resources["PhoneBackgroundBrush"] as Brush };
 				you = new Canvas { Width = 240, Height = height };
-				r = new Rectangle { Width = 240, Height = height, Opacity = .3, Fill = Application.Current.Resources["PhoneBackgroundBrush"] as Brush };
-				var rrr = r;
+				var yourect = new Rectangle { Width = 240, Height = height, Opacity = .3, Fill = Application.Current.Resources["PhoneBackgroundBrush"] as Brush };
 				zuo.location(0, 80);
 				you.location(480 - 240, 80);
-				zuo.Children.Add(rr);
-				you.Children.Add(rrr);
+				zuo.Children.Add(zuorect);
+				you.Children.Add(yourect);
 
 				var zuores = new TextBlock { Text = readstr(7) };
 				var youres = new TextBlock { Text = readstr(8) };
