@@ -406,12 +406,12 @@ namespace bingpaper
                 var list = new List<BingImage>();
                 for (int i = 0; i < res.Count(); i += 4)
                 {
-                    var i1 = new BingImage();
+                    var image = new BingImage();
                     // Each piece runs from just after the opening tag to the next '<', which is
                     // the element's text.
-                    i1.date = res.ElementAt(i).Remove(res.ElementAt(i).IndexOf('<'));
-                    i1.uri = res.ElementAt(i + 1).Remove(res.ElementAt(i+1).IndexOf('<'));
-                    i1.name = res.ElementAt(i + 2).Split('(', '<')[0];
+                    image.date = res.ElementAt(i).Remove(res.ElementAt(i).IndexOf('<'));
+                    image.uri = res.ElementAt(i + 1).Remove(res.ElementAt(i+1).IndexOf('<'));
+                    image.name = res.ElementAt(i + 2).Split('(', '<')[0];
                     var tmp = res.ElementAt(i + 3);
                     // A piece starting with '/' comes from an empty "<hotspots/>", so HotSpots
                     // stays null for that image.
@@ -420,10 +420,10 @@ namespace bingpaper
                         // Each hotspot gives four pieces, desc, query, LocX, LocY, and non-numeric
                         // coordinates become 0.
                         var hs = tmp.Split(new string[] { "<desc>", "<query>", "<LocX>", "<LocY>" }, StringSplitOptions.None).Skip(1);
-                        i1.HotSpots = new List<HotSpot>();
+                        image.HotSpots = new List<HotSpot>();
                         for (int j = 0; j < hs.Count(); j += 4)
                         {
-                            i1.HotSpots.Add(new HotSpot()
+                            image.HotSpots.Add(new HotSpot()
                             {
                                 desc = hs.ElementAt(j).Remove(hs.ElementAt(j).IndexOf('<')),
                                 keyword = hs.ElementAt(j+1).Remove(hs.ElementAt(j+1).IndexOf('<')),
@@ -432,7 +432,7 @@ namespace bingpaper
                             });
                         }
                     }
-                    list.Add(i1);
+                    list.Add(image);
                 }
                 action(list);
 

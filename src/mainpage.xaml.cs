@@ -33,7 +33,7 @@ namespace bingpaper
 
 		List<BingImage> list = new List<BingImage>();
 
-		List<Image> listt = new List<Image>();
+		List<Image> images = new List<Image>();
 
 		List<Storyboard> sbs = new List<Storyboard>();
 
@@ -173,7 +173,7 @@ namespace bingpaper
 			BitmapImage i = null;
 			// The cached image is reused only if its URI holds both the current resolution and the
 			// region. zh-TW is looked up as "ROW" and other regions in upper case.
-			if (list.Count > index && listt.Count > index && (i = listt[index].Source as BitmapImage) != null && ((r = i.UriSource.ToString()).Contains(resolution)) && r.Contains(region == "zh-TW" ? "ROW" : region.ToUpper()))
+			if (list.Count > index && images.Count > index && (i = images[index].Source as BitmapImage) != null && ((r = i.UriSource.ToString()).Contains(resolution)) && r.Contains(region == "zh-TW" ? "ROW" : region.ToUpper()))
 			{
 				loadingimg();
 			}
@@ -194,9 +194,9 @@ namespace bingpaper
 				// is loaded again.
 				if (imgs.Count == 0)
 				{
-					if (listt.Count > index)
+					if (images.Count > index)
 					{
-						listt[index].Source = null;
+						images[index].Source = null;
 					}
 					slide(-(--index) * 480);
 					loading();
@@ -233,7 +233,7 @@ namespace bingpaper
 				img = new Image { Name = "img" + index, Width = 480, Height = AppExtensions.height, Source = bi };
 				img.Left(index * 480);
 				imageCanvas.Children.Add(img);
-				listt.Add(img);
+				images.Add(img);
 			}
 			else
 			{
@@ -246,8 +246,8 @@ namespace bingpaper
 			};
 
 			// Only the current day and its two neighbours stay in the canvas. The others are
-			// detached but stay in listt.
-			listt.ForEachIndexed((o, i) =>
+			// detached but stay in images.
+			images.ForEachIndexed((o, i) =>
 			{
 				if (i == index || i == index - 1 || i == index + 1)
 				{
@@ -349,9 +349,9 @@ namespace bingpaper
 						titleScale.CenterY = hotspotText.ActualHeight / 2;
 						// Only the tapped hotspot stays visible. showhotspot brings the others
 						// back after the note closes.
-						hotspotCanvas.Children.ForEachIndexed((_, index) =>
+						hotspotCanvas.Children.ForEachIndexed((o, j) =>
 						{
-							_.visible(index == i);
+							o.visible(j == i);
 						});
 						sbs[i].Begin();
 
